@@ -100,10 +100,9 @@ namespace Resource
             {
                 if (boolDebug) MessageBox.Show("HPThermalAssistant.installControlPanel(): Catch statement. Error = " + e.Message);
                 DebugLog.Add("HPThermalAssistant.installControlPanel(): Catch statement. Error = " + e.Message);
-                // The status here is 0, the same as on success, so a caller cannot tell from
-                // rtn[0] whether registration failed; the error text appears only in the log.
+                // Status 1 tells the caller that registration failed; the error text is in the log.
                 object[] rtn = new object[2];
-                rtn[0] = 0;
+                rtn[0] = 1;
                 rtn[1] = DebugLog;
                 return rtn;
             }

@@ -96,6 +96,11 @@ namespace Resource
                         //Exiting Uninstall segment of Main
 
                     }
+                    // Any other argument does nothing and is reported as a failure.
+                    else
+                    {
+                        intReturnCode = 1603;
+                    }
                 }
                 //Default to install
                 // When no arguments are included

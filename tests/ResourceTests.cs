@@ -82,6 +82,10 @@ namespace Resource.Tests
         [Fact]
         public void InstallOnSupportedMachineMakesShortcutAndBothFlags()
         {
+            // An argument other than /uninstall changes nothing and fails.
+            Assert.Equal(1603 & 0xFF, Run(Supported, "/install"));
+            Assert.False(File.Exists(thermalFlag));
+
             Assert.Equal(0, Run(Supported));
 
             string[] lines = File.ReadAllLines(shortcut);
