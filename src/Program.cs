@@ -110,8 +110,8 @@ namespace Resource
                     //Entering Install segment of Main
                     //Thermal Install decision
                     //return true when HP Thermal IS Supported
-                    HPThermalDetection hpta = new HPThermalDetection();
-                    Object[] objResult = hpta.IsThermalSupported(DebugLog);
+                    HPThermalDetection hptd = new HPThermalDetection();
+                    Object[] objResult = hptd.IsThermalSupported(DebugLog);
                     bool boolTaResult = (bool)objResult[0];
                     // The detection appends to the list it was given and returns it in slot 1.
                     // Reassigning keeps DebugLog pointing at the list that holds those entries.
