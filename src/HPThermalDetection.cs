@@ -230,11 +230,10 @@ namespace Resource
                 DebugLog.Add("Entering HPThermalDetection.IsThermalSupported().TestThermalSupport()");
 
                 hpCasl.enReturnCode eRetCode = hpCasl.enReturnCode.e_SOFT_ERROR;
-                object objResult1 = null;
                 // Only e_OK counts as supported. e_NOT_SUPPORTED, or any other code such as a soft
                 // error, yields false. The initial e_SOFT_ERROR value is always overwritten by
                 // this call.
-                eRetCode = hpCasl.Command.Get("Diags.ThermalControl", out objResult1);
+                eRetCode = hpCasl.Command.Get("Diags.ThermalControl", out _);
 
                 //Add CASL eRetCode to the debuglog
                 DebugLog.Add("HPThermalDetection.IsThermalSupported().TestThermalSupport(): eRetCode = " + eRetCode.ToString());
@@ -326,7 +325,7 @@ namespace Resource
             {
                 // The text is cut before the first '(' and then all whitespace is removed, inner
                 // spaces included. Example: "HP EliteDesk 800 G1 SFF (J9S26UC#A3J)" becomes
-                // "HPEliteDeskG1SFF" with the digits kept, that is "HPEliteDesk800G1SFF".
+                // "HPEliteDesk800G1SFF".
                 if (productName.Contains("("))
                 {
                     productName = productName.Substring(0, productName.IndexOf('('));
